@@ -525,10 +525,18 @@ namespace VirtualMicroscope
             }
         }
 
+        /// <summary>
+        /// Called from both the UI thread and the draw thread. Holding pauser lets only one of them
+        /// wait for the finalizers at a time: Mono wakes just one of two waiting threads, and the
+        /// other would keep pauser for good.
+        /// </summary>
         public void garbageCollection()
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            lock (pauser)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
         }
 
         /// <summary>

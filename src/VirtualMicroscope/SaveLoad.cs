@@ -157,7 +157,7 @@ namespace VirtualMicroscope
                                     // e.g. temp/~cell.png is stored as cell.png.
                                     writer.WriteElementString("imagePath", Path.GetFileName(lyr.imagePath.Replace("~","")));
                                     
-                                    VMeditor.Draw d = new VMeditor.Draw();
+                                    Draw d = new Draw();
                                     // The saved image is rescaled to the layer's width and height,
                                     // not kept at its source size.
                                     Bitmap tempImage = d.ResizeImage(lyr.image,lyr.width,lyr.height);
@@ -180,6 +180,9 @@ namespace VirtualMicroscope
                                     // the "~". An existing rtf file of that name is overwritten.
                                     File.Copy(lyr.description, tmpPrjPath + "/rtf/" + Path.GetFileName(lyr.description.Replace("~","")),true);
                                 }
+
+                                if (lyr.soundFile != null && lyr.soundFile != "")
+                                    writer.WriteElementString("soundFile", Path.GetFileName(lyr.soundFile));
 
                                 writer.WriteElementString("name", lyr.name);
                                 writer.WriteElementString("title", lyr.title);
@@ -314,7 +317,7 @@ namespace VirtualMicroscope
                     layer.description = _filePath + "/rtf/" + node.InnerText;
                     break;
                 case "soundFile":
-                    layer.soundFile = _filePath + "/sound/" + node.InnerText;
+                    layer.soundFile = _filePath + "/snd/" + node.InnerText;
                     break;
                 case "isPassive":
                     if (node.InnerText == "1")
