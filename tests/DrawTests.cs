@@ -19,7 +19,7 @@ namespace VMeditor.Tests
                     OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 512, 384, notches > 0 ? 120 : -120));
             }
 
-            public void Move() { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, 512, 384, 0)); }
+            public void Hover() { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, 512, 384, 0)); }
 
             public void Space() { OnPreviewKeyDown(new PreviewKeyDownEventArgs(Keys.Space)); }
         }
@@ -40,7 +40,7 @@ namespace VMeditor.Tests
                 hand.Wheel(-1);
                 Assert.Equal(1.0, draw.zoomFactor);
 
-                hand.Move();
+                hand.Hover();
                 Assert.True(hucre.isActive);
                 hand.Space();
                 Assert.Equal("Hücre", spaced.Single().name);
@@ -52,7 +52,7 @@ namespace VMeditor.Tests
                 hand.Wheel(20);
                 Ui.WaitFor(() => draw.scnID == 1 && draw.zoomFactor == 1, "İç entered at zoom 1");
                 Ui.WaitFor(() => !cekirdek.currentPosition.IsEmpty, "a frame of İç");
-                hand.Move();
+                hand.Hover();
                 Assert.False(cekirdek.isActive);
                 hand.Space();
                 Assert.Single(spaced);
