@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using VirtualMicroscope;
 using Xunit;
@@ -9,7 +10,7 @@ namespace VMeditor.Tests
     public class DrawTests
     {
         /// <summary>
-        /// The user's hand on the view: the mouse at the screen's centre, the wheel and space.
+        /// The user's hand on the view: the mouse on the screen's middle line, the wheel and space.
         /// </summary>
         class Hand : PictureBox
         {
@@ -19,7 +20,12 @@ namespace VMeditor.Tests
                     OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 512, 384, notches > 0 ? 120 : -120));
             }
 
-            public void Hover() { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, 512, 384, 0)); }
+            public void Hover(int x = 512, MouseButtons button = MouseButtons.None) { OnMouseMove(new MouseEventArgs(button, 0, x, 384, 0)); }
+
+            // The X server's own pointer moves (the window showing up under it) would drag too.
+            protected override void WndProc(ref Message m) { if (m.Msg != 0x200) base.WndProc(ref m); }
+
+            public void Press() { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 512, 384, 0)); }
 
             public void Space() { OnPreviewKeyDown(new PreviewKeyDownEventArgs(Keys.Space)); }
         }
@@ -29,11 +35,13 @@ namespace VMeditor.Tests
         {
             mainForm main = new mainForm();
             main.scenes = new SaveLoad().LoadProject(Ui.MakeProject("bak"));
-            Layer hucre = main.scenes[0].layers[1], cekirdek = main.scenes[1].layers[0];
+            Layer hucre = main.scenes[0].layers[0], cekirdek = main.scenes[1].layers[0];
             Hand hand = new Hand();
             Draw draw = main.preview(hand);
             List<Layer.LayerInfo> spaced = new List<Layer.LayerInfo>();
             draw.spaceOnLayerEvent += spaced.Add;
+            List<string> hovered = new List<string>();
+            draw.onLayer += info => hovered.Add(info.name);
             try
             {
                 Ui.WaitFor(() => !hucre.currentPosition.IsEmpty, "a first frame");
@@ -53,12 +61,40 @@ namespace VMeditor.Tests
                 Ui.WaitFor(() => draw.scnID == 1 && draw.zoomFactor == 1, "İç entered at zoom 1");
                 Ui.WaitFor(() => !cekirdek.currentPosition.IsEmpty, "a frame of İç");
                 hand.Hover();
+                Assert.Equal(new[] { "Hücre", "Çekirdek" }, hovered);
                 Assert.False(cekirdek.isActive);
                 hand.Space();
                 Assert.Single(spaced);
 
                 hand.Wheel(-1);
                 Ui.WaitFor(() => draw.scnID == 0 && draw.zoomFactor == 1, "Doku again at zoom 1");
+            }
+            finally
+            {
+                hand.FindForm().Close();
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void DraggingMovesTheLayersUntilAllOfThemAreNearlyOffTheScreen()
+        {
+            mainForm main = new mainForm();
+            main.scenes = new SaveLoad().LoadProject(Ui.MakeProject("kaydir"));
+            Layer hucre = main.scenes[0].layers[0];
+            Hand hand = new Hand();
+            main.preview(hand);
+            try
+            {
+                hand.Press();
+                foreach (int x in new[] { 112, -288, -688 })
+                {
+                    Ui.WaitFor(() => hucre.currentPosition.Left == hucre.left, "a frame with the layers in place");
+                    Thread.Sleep(300);
+                    hand.Hover(x, MouseButtons.Left);
+                }
+                // Kenar is off the screen after the first step, Hücre's right edge after the second.
+                Assert.Equal(412 - 800, hucre.left);
             }
             finally
             {

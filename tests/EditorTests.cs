@@ -23,11 +23,11 @@ namespace VMeditor.Tests
 
             tree.SelectedNode = tree.Nodes[0].Nodes[1];
             Ui.Click(main, "btnUp");
-            Assert.Equal(new[] { "Hücre", "Kenar" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "Kenar", "Hücre" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Ui.Click(main, "btnSave");
             main.Close();
 
-            Assert.Equal(new[] { "Hücre", "Kenar" }, new SaveLoad().LoadProject(path)[0].layers.Select(l => l.name));
+            Assert.Equal(new[] { "Kenar", "Hücre" }, new SaveLoad().LoadProject(path)[0].layers.Select(l => l.name));
         }
 
         [Fact]

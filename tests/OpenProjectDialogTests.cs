@@ -26,8 +26,8 @@ namespace VMeditor.Tests
             Assert.Contains("iki", listed);
             Assert.Equal("iki", VirtualMicroscope.BaseProject.ProjectName);
             Assert.Equal(new[] { "Doku", "İç" }, dlg.scenes.Select(s => s.name));
-            Assert.Equal(new[] { "Kenar", "Hücre" }, dlg.scenes[0].layers.Select(l => l.name));
-            Assert.Equal(412, dlg.scenes[0].layers[1].left);
+            Assert.Equal(new[] { "Hücre", "Kenar" }, dlg.scenes[0].layers.Select(l => l.name));
+            Assert.Equal(412, dlg.scenes[0].layers[0].left);
             Assert.Equal(100, dlg.scenes[1].layers[0].image.Width);
         }
 

@@ -18,8 +18,9 @@ namespace VMeditor.Tests
         public static string Projects = Application.StartupPath + "/projects";
 
         /// <summary>
-        /// Two linked scenes: "Doku" holds the passive layer "Kenar" off centre and "Hücre" at the
-        /// centre, which leads to "İç", whose only layer "Çekirdek" is passive and at the centre.
+        /// Two linked scenes: "Doku" holds "Hücre" at the centre, which leads to "İç", and after it
+        /// the passive layer "Kenar" at the top left. "İç" is twice the screen's size, and its only
+        /// layer "Çekirdek" is passive and at its centre.
         /// </summary>
         public static string MakeProject(string name)
         {
@@ -38,10 +39,10 @@ namespace VMeditor.Tests
             File.WriteAllText(p + "/data.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><project>" +
                 "<project_name>" + name + "</project_name><project_description>Bir hücre</project_description><project_author>Ayşe</project_author><scenes>" +
                 "<scene><name>Doku</name><width>1024</width><height>768</height><isFirstScene>1</isFirstScene><layers>" +
-                Layer(10, 10, 200, 150, "1", "kenar", "<hasScene>0</hasScene>", "Kenar") +
                 Layer(412, 284, 200, 200, "0", "hucre", "<hasScene>1</hasScene><nextSceneID>1</nextSceneID><description>hucre.rtf</description><soundFile>hucre.wav</soundFile>", "Hücre") +
-                "</layers></scene><scene><name>İç</name><width>1024</width><height>768</height><isFirstScene>0</isFirstScene><previousSceneID>0</previousSceneID><layers>" +
-                Layer(312, 234, 400, 300, "1", "cekirdek", "<hasScene>0</hasScene>", "Çekirdek") +
+                Layer(10, 10, 200, 150, "1", "kenar", "<hasScene>0</hasScene>", "Kenar") +
+                "</layers></scene><scene><name>İç</name><width>2048</width><height>1536</height><isFirstScene>0</isFirstScene><previousSceneID>0</previousSceneID><layers>" +
+                Layer(824, 618, 400, 300, "1", "cekirdek", "<hasScene>0</hasScene>", "Çekirdek") +
                 "</layers></scene></scenes></project>");
             return p;
         }

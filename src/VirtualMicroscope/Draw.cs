@@ -210,7 +210,7 @@ namespace VirtualMicroscope
             for (int i = 0; i < scenes[scnID].layers.Count; i++)
             {
                 Layer layer = scenes[scnID].layers[i];
-                if (mx >= layer.left && mx <= layer.currentPosition.Right && my >= layer.top && my <= layer.currentPosition.Bottom && !isMouseUp)
+                if (mx >= layer.currentPosition.Left && mx <= layer.currentPosition.Right && my >= layer.currentPosition.Top && my <= layer.currentPosition.Bottom && !isMouseUp)
                 {
                     isMouseUp = true;
                     isHover = true;
@@ -422,8 +422,9 @@ namespace VirtualMicroscope
                         }
 
                         // A frame where the scene changed is thrown away before tags, the FPS
-                        // count and the crop, since lInfos and bmp belong to the old scene.
-                        if (sceneLoading) { sceneLoading = false; continue; }
+                        // count and the crop, since lInfos and bmp belong to the old scene. The
+                        // hovered index of the old scene no longer counts for onLayer.
+                        if (sceneLoading) { sceneLoading = false; lastLayer = -1; continue; }
 
                         for (int i = 0; i < scenes[scnID].layers.Count; i++)
                         {
@@ -461,14 +462,14 @@ namespace VirtualMicroscope
         /// </summary>
         private void setBorders()
         {
-            rectBorder.X = scenes[scnID].layers[0].left;
-            rectBorder.Y = scenes[scnID].layers[0].top;
+            rectBorder.X = scenes[scnID].layers[0].currentPosition.Left;
+            rectBorder.Y = scenes[scnID].layers[0].currentPosition.Top;
             rectBorder.Size = new Size(0, 0);
 
             for (int i = 0; i < scenes[scnID].layers.Count; i++)
             {
                 #region left
-                if (scenes[scnID].layers[i].currentPosition.Left < rectBorder.X) rectBorder.X = scenes[scnID].layers[i].currentPosition.Left;
+                if (scenes[scnID].layers[i].currentPosition.Left < rectBorder.X) { rectBorder.Width += rectBorder.X - scenes[scnID].layers[i].currentPosition.Left; rectBorder.X = scenes[scnID].layers[i].currentPosition.Left; }
                 #endregion
 
                 #region width
@@ -476,7 +477,7 @@ namespace VirtualMicroscope
                 #endregion
 
                 #region top
-                if (scenes[scnID].layers[i].currentPosition.Top < rectBorder.Y) rectBorder.Y = scenes[scnID].layers[i].currentPosition.Top;
+                if (scenes[scnID].layers[i].currentPosition.Top < rectBorder.Y) { rectBorder.Height += rectBorder.Y - scenes[scnID].layers[i].currentPosition.Top; rectBorder.Y = scenes[scnID].layers[i].currentPosition.Top; }
                 #endregion
 
                 #region height

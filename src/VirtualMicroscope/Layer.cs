@@ -8,15 +8,16 @@ namespace VirtualMicroscope
 
         /// <summary>
         /// A non-empty path copies the file into temp under a "~" name and loads the image from
-        /// that copy. An empty string clears both the path and the image. A temp copy that already
-        /// exists is reused, not overwritten.
+        /// that copy. An empty string clears both the path and the image. A temp copy left by an
+        /// earlier file of the same name is overwritten. The image it replaces is disposed.
         /// </summary>
         public String imagePath { get { return _imagePath; } set {
+                if (image != null) image.Dispose();
                 if (value != "")
                 {
                     if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "/temp")) Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "/temp");
                     string t=System.Windows.Forms.Application.StartupPath + "/temp/";
-                    if (!File.Exists(t+ "~" + Path.GetFileName(value))) File.Copy(value,t +"~"+Path.GetFileName(value),false);
+                    File.Copy(value,t +"~"+Path.GetFileName(value),true);
 
                     _imagePath = t + "~" + Path.GetFileName(value);
                     // Image.FromFile keeps its file open while the image lives, so the temp copy
@@ -31,14 +32,14 @@ namespace VirtualMicroscope
             } }
         /// <summary>
         /// Null or empty clears the description. Otherwise the file is copied into temp like
-        /// imagePath, with every "~" stripped from the source path first.
+        /// imagePath.
         /// </summary>
         public string description { get { return _description; } set {
                 if (value != null&&value!="")
                 {
                     if (!Directory.Exists(System.Windows.Forms.Application.StartupPath + "/temp")) Directory.CreateDirectory(System.Windows.Forms.Application.StartupPath + "/temp");
                     string t = System.Windows.Forms.Application.StartupPath + "/temp/";
-                    if (!File.Exists(t + "~" + Path.GetFileName(value))) File.Copy(value.Replace("~",""), t + "~" + Path.GetFileName(value), false);
+                    File.Copy(value, t + "~" + Path.GetFileName(value), true);
                     _description = t + "~" + Path.GetFileName(value); }else
                 {
                     _description = "";
