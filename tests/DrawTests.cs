@@ -89,7 +89,9 @@ namespace VMeditor.Tests
                 hand.Press();
                 foreach (int x in new[] { 112, -288, -688 })
                 {
-                    Ui.WaitFor(() => hucre.currentPosition.Left == hucre.left, "a frame with the layers in place");
+                    // No DoEvents here: a paint on this thread, while the draw thread refreshes the
+                    // box, now and then crashed Mono in libgdiplus.
+                    Assert.True(SpinWait.SpinUntil(() => hucre.currentPosition.Left == hucre.left, 15000), "a frame with the layers in place");
                     Thread.Sleep(300);
                     hand.Hover(x, MouseButtons.Left);
                 }
