@@ -22,9 +22,6 @@ namespace VMeditor.Tests
 
             public void Hover(int x = 512, MouseButtons button = MouseButtons.None) { OnMouseMove(new MouseEventArgs(button, 0, x, 384, 0)); }
 
-            // The X server's own pointer moves (the window showing up under it) would drag too.
-            protected override void WndProc(ref Message m) { if (m.Msg != 0x200) base.WndProc(ref m); }
-
             public void Press() { OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 512, 384, 0)); }
 
             public void Space() { OnPreviewKeyDown(new PreviewKeyDownEventArgs(Keys.Space)); }
