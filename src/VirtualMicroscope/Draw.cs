@@ -36,7 +36,7 @@ namespace VirtualMicroscope
         private bool sceneLoading = false;
         private int lastLayer = -1;
 
-        private bool isMouseUp = false;
+        private bool isOnLayer = false;
         private bool isHover = false;
 
         private scrollDirection directionControl(Point p1, Point p2)
@@ -203,16 +203,16 @@ namespace VirtualMicroscope
         private void hoverControl()
         {
 
-            isMouseUp = false;
+            isOnLayer = false;
 
             int mx = drawObject.Width / 2;
             int my = drawObject.Height / 2;
             for (int i = 0; i < scenes[scnID].layers.Count; i++)
             {
                 Layer layer = scenes[scnID].layers[i];
-                if (mx >= layer.currentPosition.Left && mx <= layer.currentPosition.Right && my >= layer.currentPosition.Top && my <= layer.currentPosition.Bottom && !isMouseUp)
+                if (mx >= layer.currentPosition.Left && mx <= layer.currentPosition.Right && my >= layer.currentPosition.Top && my <= layer.currentPosition.Bottom && !isOnLayer)
                 {
-                    isMouseUp = true;
+                    isOnLayer = true;
                     isHover = true;
                     // Passive layers can be hovered but never become active, so they get no tag,
                     // no space event and no scene entry.
@@ -242,7 +242,7 @@ namespace VirtualMicroscope
                 }
             }
 
-            if (!isMouseUp && isHover)
+            if (!isOnLayer && isHover)
             {
                 isHover = false;
             }
@@ -337,7 +337,7 @@ namespace VirtualMicroscope
                         gr.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
                         gr.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
-                        Point[] lInfos = new Point[scenes[scnID].layers.Count]; //initialize
+                        Point[] tagAnchors = new Point[scenes[scnID].layers.Count];
 
                         for (int i = 0; i < scenes[scnID].layers.Count; i++)
                         {
@@ -384,8 +384,8 @@ namespace VirtualMicroscope
                             double xRatio = (double)xCenter / (double)scenes[scnID].width;
                             double yRatio = (double)yCenter / (double)scenes[scnID].height;
 
-                            int newCenterX = Convert.ToInt32(scenes[scnID].width * zoomFactor * xRatio) - Convert.ToInt32((scenes[scnID].layers[i].width * zoomFactor) / 2);
-                            int newCenterY = Convert.ToInt32(scenes[scnID].height * zoomFactor * yRatio) - Convert.ToInt32((scenes[scnID].layers[i].height * zoomFactor) / 2);
+                            int newLeft = Convert.ToInt32(scenes[scnID].width * zoomFactor * xRatio) - Convert.ToInt32((scenes[scnID].layers[i].width * zoomFactor) / 2);
+                            int newTop = Convert.ToInt32(scenes[scnID].height * zoomFactor * yRatio) - Convert.ToInt32((scenes[scnID].layers[i].height * zoomFactor) / 2);
                             int lw = Convert.ToInt32(scenes[scnID].layers[i].width * zoomFactor);
                             int lh = Convert.ToInt32(scenes[scnID].layers[i].height * zoomFactor);
 
@@ -395,24 +395,24 @@ namespace VirtualMicroscope
                                     // the outer lock on the same thread does not block.
                                     lock (pauser)
                                     {
-                                        gr.DrawImage(ResizeImage(scenes[scnID].layers[i].image, Convert.ToInt32(scenes[scnID].layers[i].width * zoomFactor), Convert.ToInt32(scenes[scnID].layers[i].height * zoomFactor)), new Rectangle(newCenterX, newCenterY, lw, lh));
+                                        gr.DrawImage(ResizeImage(scenes[scnID].layers[i].image, Convert.ToInt32(scenes[scnID].layers[i].width * zoomFactor), Convert.ToInt32(scenes[scnID].layers[i].height * zoomFactor)), new Rectangle(newLeft, newTop, lw, lh));
                                         // Converts canvas coordinates to screen coordinates by
                                         // subtracting half the overflow that the crop removes. At
                                         // 1536x1152 that is 256 and 192. hoverControl and
                                         // setBorders read this rectangle.
-                                        scenes[scnID].layers[i].currentPosition = new Rectangle(newCenterX - (bmp.Width - 1024) / 2, newCenterY - (bmp.Height - 768) / 2, lw, lh);
+                                        scenes[scnID].layers[i].currentPosition = new Rectangle(newLeft - (bmp.Width - 1024) / 2, newTop - (bmp.Height - 768) / 2, lw, lh);
 
                                         Color layerColor = scenes[scnID].layers[i].hasScene ? Color.Lime : Color.Red;
-                                        gr.DrawRectangle(new Pen(layerColor, 1), new Rectangle(newCenterX, newCenterY, lw, lh));
+                                        gr.DrawRectangle(new Pen(layerColor, 1), new Rectangle(newLeft, newTop, lw, lh));
 
-                                        gr.DrawString(scenes[scnID].layers[i].currentPosition.Location.ToString(), new Font("Courier", 9, FontStyle.Regular), new SolidBrush(Color.Lime), new Point(newCenterX, newCenterY));
+                                        gr.DrawString(scenes[scnID].layers[i].currentPosition.Location.ToString(), new Font("Courier", 9, FontStyle.Regular), new SolidBrush(Color.Lime), new Point(newLeft, newTop));
                                         gr.DrawLine(new Pen(Color.Red, 2), bmp.Width / 2, (bmp.Height / 2) - 10, bmp.Width / 2, (bmp.Height / 2) + 10);
                                         gr.DrawLine(new Pen(Color.Red, 2), (bmp.Width / 2) - 10, bmp.Height / 2, (bmp.Width / 2) + 10, bmp.Height / 2);
 
                                         // The tag anchor is the layer's top right corner on the
                                         // canvas. Entries stay at (0,0) for layers whose drawing
                                         // threw.
-                                        lInfos[i] = new Point(newCenterX + lw, newCenterY);
+                                        tagAnchors[i] = new Point(newLeft + lw, newTop);
                                         
                                     }
                             }
@@ -422,8 +422,8 @@ namespace VirtualMicroscope
                         }
 
                         // A frame where the scene changed is thrown away before tags, the FPS
-                        // count and the crop, since lInfos and bmp belong to the old scene. The
-                        // hovered index of the old scene no longer counts for onLayer.
+                        // count and the crop, since tagAnchors and bmp belong to the old scene.
+                        // The hovered index of the old scene no longer counts for onLayer.
                         if (sceneLoading) { sceneLoading = false; lastLayer = -1; continue; }
 
                         for (int i = 0; i < scenes[scnID].layers.Count; i++)
@@ -434,7 +434,7 @@ namespace VirtualMicroscope
                                 string layerStr = scenes[scnID].layers[i].name;
                                 layerStr += "\n-Anlatım için boşluk tuşuna bas";
                                 if (scenes[scnID].layers[i].hasScene) layerStr += "\n-Daha detaylı incelemek için\nobjeye yaklaş";
-                                gr.DrawImage(generateTag(layerStr), lInfos[i].X, lInfos[i].Y);
+                                gr.DrawImage(generateTag(layerStr), tagAnchors[i].X, tagAnchors[i].Y);
                             }
                            
                         }
