@@ -325,7 +325,6 @@ namespace VirtualMicroscope
             {
                 lock (pauser) // multithreading
                 {
-                    bmp = null;
                     // The canvas is the scene scaled by the zoom, e.g. a 1024x768 scene at zoom
                     // 1.5 gives 1536x1152, later cropped back to the centre 1024x768.
                     bmp = new Bitmap(Convert.ToInt32(scenes[scnID].width * zoomFactor), Convert.ToInt32(scenes[scnID].height * zoomFactor));
@@ -381,8 +380,8 @@ namespace VirtualMicroscope
                             int xCenter = scenes[scnID].layers[i].left + (scenes[scnID].layers[i].width / 2);
                             int yCenter = scenes[scnID].layers[i].top + (scenes[scnID].layers[i].height / 2);
 
-                            double xRatio = (double)xCenter / (double)scenes[scnID].width;
-                            double yRatio = (double)yCenter / (double)scenes[scnID].height;
+                            double xRatio = (double)xCenter / scenes[scnID].width;
+                            double yRatio = (double)yCenter / scenes[scnID].height;
 
                             int newLeft = Convert.ToInt32(scenes[scnID].width * zoomFactor * xRatio) - Convert.ToInt32((scenes[scnID].layers[i].width * zoomFactor) / 2);
                             int newTop = Convert.ToInt32(scenes[scnID].height * zoomFactor * yRatio) - Convert.ToInt32((scenes[scnID].layers[i].height * zoomFactor) / 2);
@@ -391,30 +390,24 @@ namespace VirtualMicroscope
 
                             try
                             {
-                                    // Monitor locks are re-entrant, so taking pauser again inside
-                                    // the outer lock on the same thread does not block.
-                                    lock (pauser)
-                                    {
-                                        gr.DrawImage(ResizeImage(scenes[scnID].layers[i].image, Convert.ToInt32(scenes[scnID].layers[i].width * zoomFactor), Convert.ToInt32(scenes[scnID].layers[i].height * zoomFactor)), new Rectangle(newLeft, newTop, lw, lh));
-                                        // Converts canvas coordinates to screen coordinates by
-                                        // subtracting half the overflow that the crop removes. At
-                                        // 1536x1152 that is 256 and 192. hoverControl and
-                                        // setBorders read this rectangle.
-                                        scenes[scnID].layers[i].currentPosition = new Rectangle(newLeft - (bmp.Width - 1024) / 2, newTop - (bmp.Height - 768) / 2, lw, lh);
+                                gr.DrawImage(ResizeImage(scenes[scnID].layers[i].image, lw, lh), new Rectangle(newLeft, newTop, lw, lh));
+                                // Converts canvas coordinates to screen coordinates by
+                                // subtracting half the overflow that the crop removes. At
+                                // 1536x1152 that is 256 and 192. hoverControl and
+                                // setBorders read this rectangle.
+                                scenes[scnID].layers[i].currentPosition = new Rectangle(newLeft - (bmp.Width - 1024) / 2, newTop - (bmp.Height - 768) / 2, lw, lh);
 
-                                        Color layerColor = scenes[scnID].layers[i].hasScene ? Color.Lime : Color.Red;
-                                        gr.DrawRectangle(new Pen(layerColor, 1), new Rectangle(newLeft, newTop, lw, lh));
+                                Color layerColor = scenes[scnID].layers[i].hasScene ? Color.Lime : Color.Red;
+                                gr.DrawRectangle(new Pen(layerColor, 1), new Rectangle(newLeft, newTop, lw, lh));
 
-                                        gr.DrawString(scenes[scnID].layers[i].currentPosition.Location.ToString(), new Font("Courier", 9, FontStyle.Regular), new SolidBrush(Color.Lime), new Point(newLeft, newTop));
-                                        gr.DrawLine(new Pen(Color.Red, 2), bmp.Width / 2, (bmp.Height / 2) - 10, bmp.Width / 2, (bmp.Height / 2) + 10);
-                                        gr.DrawLine(new Pen(Color.Red, 2), (bmp.Width / 2) - 10, bmp.Height / 2, (bmp.Width / 2) + 10, bmp.Height / 2);
+                                gr.DrawString(scenes[scnID].layers[i].currentPosition.Location.ToString(), new Font("Courier", 9, FontStyle.Regular), new SolidBrush(Color.Lime), new Point(newLeft, newTop));
+                                gr.DrawLine(new Pen(Color.Red, 2), bmp.Width / 2, (bmp.Height / 2) - 10, bmp.Width / 2, (bmp.Height / 2) + 10);
+                                gr.DrawLine(new Pen(Color.Red, 2), (bmp.Width / 2) - 10, bmp.Height / 2, (bmp.Width / 2) + 10, bmp.Height / 2);
 
-                                        // The tag anchor is the layer's top right corner on the
-                                        // canvas. Entries stay at (0,0) for layers whose drawing
-                                        // threw.
-                                        tagAnchors[i] = new Point(newLeft + lw, newTop);
-                                        
-                                    }
+                                // The tag anchor is the layer's top right corner on the
+                                // canvas. Entries stay at (0,0) for layers whose drawing
+                                // threw.
+                                tagAnchors[i] = new Point(newLeft + lw, newTop);
                             }
                             catch
                             {
@@ -588,13 +581,13 @@ namespace VirtualMicroscope
             {
                 Pen p = new Pen(Color.White, 3);
                 gr.DrawLine(p, 0, 1, w, 1);
-                gr.DrawLine(p, 0, h - 2, 20, h - 2);
+                gr.DrawLine(p, 0, h - 2, w, h - 2);
                 gr.DrawLine(p, 10, 1, 10, h - 2);
 
                 // Places the marker in proportion to the zoom between 1 and maxZoom. With h 256,
                 // zoom 1.5 and maxZoom 2 it sits at 254 * 0.5 = 127.
                 double scrollHeight = (h - 2) * (zoomFactor - 1) / (maxZoom - 1);
-                gr.DrawLine(new Pen(Color.OrangeRed, 3), 0, Convert.ToInt32(scrollHeight) + 1, 20, Convert.ToInt32(scrollHeight) + 1);
+                gr.DrawLine(new Pen(Color.OrangeRed, 3), 0, Convert.ToInt32(scrollHeight) + 1, w, Convert.ToInt32(scrollHeight) + 1);
             }
 
             garbageCollection();
