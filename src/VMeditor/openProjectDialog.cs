@@ -26,17 +26,11 @@ namespace VMeditor
         {
             txtDefaultPath.Text = Application.StartupPath + "\\projects";
 
-            List<string> projects = new List<string>();
-            
-            String dir;
-            String text;
             String[] dirs = Directory.GetDirectories(txtDefaultPath.Text);
             for(int i = 0;i < dirs.Length;i ++) {
 
-                dir = dirs[i];
-                text = Path.GetFileName(dir);
                 // Image index 0 is the folder icon in iconSet.
-                listProjects.Items.Add(text,0);
+                listProjects.Items.Add(Path.GetFileName(dirs[i]),0);
             }
         }
 

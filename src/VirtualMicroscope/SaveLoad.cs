@@ -58,7 +58,6 @@ namespace VirtualMicroscope
                             Scene scn = new Scene();
 
                             //put the scene's info (name,id etc.)
-                            XmlNodeList sceneNodes = scene.ChildNodes;
                             // Children are matched by name, so their order in the file does not
                             // matter.
                             foreach (XmlNode sceneInfo in scene) 
@@ -257,10 +256,9 @@ namespace VirtualMicroscope
         {
             List<Layer> layerList = new List<Layer>();
             XmlNodeList layerNodes = node.ChildNodes;
-            Layer lyr;
             foreach (XmlNode layerNode in layerNodes)
             {
-                lyr = new Layer();
+                Layer lyr = new Layer();
                 foreach (XmlNode leNode in layerNode) 
                 {
                     loadLayerData(leNode,lyr);
